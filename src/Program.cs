@@ -7,6 +7,7 @@ namespace SuperNFK
         /// </summary>
         private static void Main(string[] args)
         {
+            Common.Prac = System.Array.IndexOf(args, "--prac") >= 0;
             using (var game = new Game1())
                 game.Run();
         }
