@@ -287,12 +287,12 @@ namespace SuperNFK
             foreach (Point p in Common.Bricks)
             {
                 // Bricks are in grid cells 32 px wide and 16 px high. A left step that ends inside
-                // the left half of a brick whose top edge lies within the player's height snaps
-                // the player to X + 16.
-                if (Position.X > p.X * 32 && Position.X < p.X * 32 + 16 &&
+                // a brick whose top edge lies within the player's height stops the player at the
+                // brick's right edge, X + 32.
+                if (Position.X > p.X * 32 && Position.X < p.X * 32 + 32 &&
                     p.Y * 16 > Position.Y && p.Y * 16 < Position.Y + playerTexture.Height)
                 {
-                    Position.X = p.X * 32 + 16;
+                    Position.X = p.X * 32 + 32;
                 }
             }
 
@@ -367,7 +367,7 @@ namespace SuperNFK
                 if (Helper.CheckCollisionByCircle(playerTexture.Bounds, Common.EnemyObject.Bounds))
                     newPos *= 1.5f;
 
-                Common.EnemyObject.Position -= newPos;
+                Common.EnemyObject.Position += newPos;
                 Hits++;
                 return;
             }

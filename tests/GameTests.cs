@@ -79,7 +79,7 @@ public class GameTests
         Assert.Equal(128 - Player.Properties.Speed, Player.Position.X);
         for (int i = 0; i < 100; i++)
             Frame(key: Keys.A);
-        Assert.Equal(2 * 32 + 16, Player.Position.X);
+        Assert.Equal(3 * 32, Player.Position.X);
         for (int i = 0; i < 400; i++)
             Frame(key: Keys.D);
         Assert.Equal(22 * 32 - 32, Player.Position.X);
@@ -149,7 +149,7 @@ public class GameTests
         Assert.True(pain);
         Assert.Equal(1, Player.Hits);
         Assert.Equal(99, Enemy.Properties.Health);
-        Assert.NotEqual(enemyAt, Enemy.Position);
+        Assert.True(Enemy.Position.X > enemyAt.X);
         Assert.NotNull(Common.BloodList[0]);
         // The exploded bullet's slot is free again: ten more shots all come out.
         Vector2 up = Player.CenterPosition - new Vector2(0, 100);
