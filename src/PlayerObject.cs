@@ -101,8 +101,6 @@ namespace SuperNFK
 
         public void Draw(SpriteBatch batch)
         {
-            Point mousePos = new Point(Common.MouseState.X, Common.MouseState.Y);
-            Vector2 mouseVector = new Vector2(mousePos.X, mousePos.Y);
             // CenterPosition is refreshed only here, so Update uses the value from the last Draw
             // for aiming and spawning bullets.
             CenterPosition = new Vector2(Position.X + (playerTexture.Width / 2f) + 4, Position.Y + (playerTexture.Height / 2f) - 1);
@@ -118,10 +116,6 @@ namespace SuperNFK
                 {
                     playerFlip = true;
                     playerTexture.Play(playerFlip);
-
-                    Viewport view = game.GraphicsDevice.Viewport;
-
-                    Vector2 pvector = new Vector2(view.Width - Common.MouseState.X, game.GraphicsDevice.Viewport.Height - (Common.MouseState.Y * -1));
                 }
             }
             else
@@ -142,7 +136,7 @@ namespace SuperNFK
 
             Color playerComponentColor = Properties.GetPlayerColor();
             if (playerComponentColor != Color.White && Properties.IsAbilityEnabled)
-                batch.Draw(Common.GlowTexture, new Vector2(CenterPosition.X, CenterPosition.Y), null, playerComponentColor, 0f, new Vector2(Common.GlowTexture.Width / 2 - 1, Common.GlowTexture.Height / 2), 2.5f, SpriteEffects.None, 0f);
+                batch.Draw(Common.GlowTexture, CenterPosition, null, playerComponentColor, 0f, new Vector2(Common.GlowTexture.Width / 2 - 1, Common.GlowTexture.Height / 2), 2.5f, SpriteEffects.None, 0f);
 
             playerTexture.DrawFrame(batch, Position, playerComponentColor);
             Angle = Helper.AngleFromVector(CenterPosition, new Vector2(Common.MouseState.X, Common.MouseState.Y));
@@ -278,11 +272,10 @@ namespace SuperNFK
 
         public void MoveLeft(float value)
         {
-            float moveValue = value;
             // The mouse moves by the same step as the player, so the aim offset and the facing
             // that Draw takes from the mouse X stay the same while walking.
-            Microsoft.Xna.Framework.Input.Mouse.SetPosition((int)(Common.MouseState.X - moveValue), Common.MouseState.Y);
-            Position.X -= moveValue;
+            Mouse.SetPosition((int)(Common.MouseState.X - value), Common.MouseState.Y);
+            Position.X -= value;
 
             foreach (Point p in Common.Bricks)
             {
@@ -302,9 +295,8 @@ namespace SuperNFK
 
         public void MoveRight(float value)
         {
-            float moveValue = value;
-            Microsoft.Xna.Framework.Input.Mouse.SetPosition((int)(Common.MouseState.X + moveValue), Common.MouseState.Y);
-            Position.X += moveValue;
+            Mouse.SetPosition((int)(Common.MouseState.X + value), Common.MouseState.Y);
+            Position.X += value;
 
             foreach (Point p in Common.Bricks)
             {
@@ -323,7 +315,7 @@ namespace SuperNFK
 
         public void Shoot(Vector2 pos, Vector2 velocity, bool attackToEnemy = false)
         {
-            Common.BloodList[Common.BloodIndex] = new BloodObject(Common.BloodTexture, new Vector2(pos.X, pos.Y), 0);
+            Common.BloodList[Common.BloodIndex] = new BloodObject(Common.BloodTexture, pos, 0);
             // The blood slot is written before the index moves on, so BloodIndex must already be
             // below BloodList.Length here; the wrap to 0 just below keeps it there for the next
             // call.
