@@ -391,25 +391,25 @@ namespace SuperNFK
                 Common.SoundManager.Play(@"sarge\pain100_1");
             }
             /* Отдаление игрока во время отдаления от снаряда. */
-            float bulletSpeed = pushObject(Common.EnemyObject.CenterPosition, velocity).X / 100;
-            if (bulletSpeed > 0)
-                MoveRight(bulletSpeed);
+            float pushStep = pushObject(Common.EnemyObject.CenterPosition, velocity).X / 100;
+            if (pushStep > 0)
+                MoveRight(pushStep);
             else
-                MoveLeft(-bulletSpeed);
+                MoveLeft(-pushStep);
         }
 
         /// <summary>
         /// For each axis the result is the gap between the absolute values of the two inputs,
-        /// signed like the second input. With pos1.X = 300 and pos2.X = -8, this gives -(300 - 8) =
-        /// -292.
+        /// signed like the second input. With position.X = 300 and velocity.X = -8, this gives
+        /// -(300 - 8) = -292.
         /// </summary>
-        Vector2 pushObject(Vector2 pos1 /*position player*/, Vector2 pos2 /*position bullet*/)
+        Vector2 pushObject(Vector2 position, Vector2 velocity)
         {
-            int rateX = Math.Sign(pos2.X);
-            int rateY = Math.Sign(pos2.Y);
+            int rateX = Math.Sign(velocity.X);
+            int rateY = Math.Sign(velocity.Y);
 
-            float posX = (Math.Abs(Math.Abs(pos1.X) - Math.Abs(pos2.X))) * rateX;
-            float posY = (Math.Abs(Math.Abs(pos1.Y) - Math.Abs(pos2.Y))) * rateY;
+            float posX = (Math.Abs(Math.Abs(position.X) - Math.Abs(velocity.X))) * rateX;
+            float posY = (Math.Abs(Math.Abs(position.Y) - Math.Abs(velocity.Y))) * rateY;
 
             return new Vector2(posX, posY);
         }
